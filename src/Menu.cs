@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+public class Menu : MonoBehaviour
+{
+
+
+    public void ChangeToMenu()
+    {
+        SceneManager.LoadScene("Menu");
+    }
+}
