@@ -110,7 +110,8 @@ namespace UnityEngine
         static readonly List<(MonoBehaviour owner, IEnumerator routine, double at)> routines = new List<(MonoBehaviour, IEnumerator, double)>();
         static double now;
 
-        public static void Frame(float seconds, bool click = false, float wheel = 0, params KeyCode[] held)
+        // events: the frame's contacts and UI clicks, after the Starts and before the Updates.
+        public static void Frame(float seconds, Action events = null, bool click = false, float wheel = 0, params KeyCode[] held)
         {
             Input.Next(held, click, wheel);
             Time.unscaledDeltaTime = seconds;
@@ -119,6 +120,7 @@ namespace UnityEngine
             var behaviours = objects.SelectMany(o => o.GetComponents<Behaviour>()).ToArray();
             foreach (var b in behaviours)
                 if (Awake(b) && started.Add(b)) Send(b, "Start");
+            events?.Invoke();
             foreach (var b in behaviours)
                 if (Awake(b) && started.Contains(b)) Send(b, "Update");
             routines.RemoveAll(r => r.owner.destroyed || !r.owner.gameObject.live);
