@@ -55,7 +55,7 @@ public class DialogueSwitch : MonoBehaviour
 
     private void Update()
     {
-        if (index >= textstring.Length)
+        if (index >= textstring.Length && Input.GetMouseButtonDown(0))
         {
             EndDialogue();
         }
