@@ -12,11 +12,14 @@ public class JobTests
 {
     readonly StringWriter log = new StringWriter();
 
-    public JobTests() => Console.SetError(log);
+    public JobTests()
+    {
+        Time.timeScale = 1;
+        Console.SetError(log);
+    }
 
     static void Start(string scene)
     {
-        Time.timeScale = 1;
         Game.Load(scene);
         Game.Play("");
     }
