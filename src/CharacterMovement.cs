@@ -25,6 +25,7 @@ public class CharacterMovement : MonoBehaviour
     [Space]
     public int healt = 1;
     public bool isVunerability;
+    bool isVunerabilityWait;
     public bool islookPlayer = true;
     [Space]
     [Header ( "HUD")]
@@ -39,7 +40,7 @@ public class CharacterMovement : MonoBehaviour
     }
     void Update()
     {
-        if (isVunerability)
+        if (isVunerability && !isVunerabilityWait)
         {
             StartCoroutine(vunaribulityWait());
        }
@@ -153,7 +154,7 @@ public class CharacterMovement : MonoBehaviour
         }
         if (collider.gameObject.CompareTag("paint/yellow"))
         {
-                GameObject[] newprefabB = new GameObject[prefabB.Length + 1];
+                GameObject[] newprefabB = new GameObject[3];
                 selectImage[2].gameObject.SetActive(true);
                 for (int i = 0; i < prefabB.Length; i++)
                 {
@@ -165,7 +166,7 @@ public class CharacterMovement : MonoBehaviour
         }
     }
     void OnTriggerExit2D(Collider2D collider) {
-        if (collider.gameObject.CompareTag("gound"))
+        if (collider.gameObject.CompareTag("gound") || collider.gameObject.CompareTag("paint/blue"))
         {
             isGround = false;
         }
@@ -173,8 +174,10 @@ public class CharacterMovement : MonoBehaviour
 
     IEnumerator vunaribulityWait()
     {
+        isVunerabilityWait = true;
         yield return new WaitForSeconds(10);
         isVunerability = false;
+        isVunerabilityWait = false;
         gameObject.GetComponent<SpriteRenderer>().color = Color.white;
     }
 

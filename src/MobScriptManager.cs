@@ -19,6 +19,7 @@ public class MobScriptManager : MonoBehaviour
     public bool isBoss;
     public bool isCrass;
     public bool isTuch;
+    bool isTuchWait;
 
     private void Update()
     {
@@ -41,7 +42,7 @@ public class MobScriptManager : MonoBehaviour
             StartCoroutine(WaittoShoot());
         }
         if (isCrass) { CrassVector(); }
-        if (isTuch) { StartCoroutine(waitforHit()); }
+        if (isTuch && !isTuchWait) { StartCoroutine(waitforHit()); }
     }
     void SwitchPoint() 
     {
@@ -86,8 +87,10 @@ public class MobScriptManager : MonoBehaviour
     }
     IEnumerator waitforHit()
     {
+        isTuchWait = true;
         yield return new WaitForSeconds(2);
         isTuch = false;
+        isTuchWait = false;
         gameObject.GetComponent<SpriteRenderer>().color = Color.white;
     }
     void OnTriggerEnter2D(Collider2D other)

@@ -183,8 +183,10 @@ public class JobTests
         Assert.True(Player.animator.GetBool("isJump"));
         Play("part Player Ground");
         Assert.False(Player.isGround);
-        Play("touch Player BluePaint", "part Player BluePaint");
+        Play("touch Player BluePaint");
         Assert.True(Player.isGround);
+        Play("part Player BluePaint");
+        Assert.False(Player.isGround);
     }
 
     [Fact]
@@ -263,15 +265,19 @@ public class JobTests
     public void YellowUnlocksAttackThatHurtsMobs()
     {
         Start("Level");
-        Play("touch Player YellowPaint");
-        Assert.Equal(Player.yellowprefab, Player.prefabB[2]);
+        UnityEngine.Object.Instantiate(Game.Find("YellowPaint"), new Vector3(3, 0, 0), Quaternion.identity);
+        Play("touch Player YellowPaint", "touch Player YellowPaint(Clone)");
+        Assert.Equal(new[] { "GlueBubble", "BounceBubble", "AttackBubble" }, Array.ConvertAll(Player.prefabB, b => b.name));
         Assert.True(Shown("AttackIcon"));
         Assert.Null(Game.Find("YellowPaint"));
+        Get<MobScriptManager>("Mob").healt = 15;
         Play("wheel-", "click", "touch AttackBubble(Clone) Mob");
-        Assert.Equal(5, Get<MobScriptManager>("Mob").healt);
+        Assert.Equal(10, Get<MobScriptManager>("Mob").healt);
         Assert.Equal(Color.red, Get<SpriteRenderer>("Mob").color);
         Play("wait 2.1");
         Assert.Equal(Color.white, Get<SpriteRenderer>("Mob").color);
+        Play("click", "touch AttackBubble(Clone) Mob", "wait 1");
+        Assert.Equal(Color.red, Get<SpriteRenderer>("Mob").color);
         Play("click", "touch AttackBubble(Clone) Mob");
         Assert.Null(Game.Find("Mob"));
     }
@@ -303,6 +309,8 @@ public class JobTests
         Play("wait 3", "touch Player Shot(Clone)");
         Assert.Equal(1, Player.healt);
         Assert.Null(Game.Find("Shot(Clone)"));
+        Play("wait 1", "touch Player Mob");
+        Assert.Equal(1, Player.healt);
         var player = Player;
         Play("wait 10", "touch Player Mob");
         Assert.Equal("Level", Scene);
