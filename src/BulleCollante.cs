@@ -17,7 +17,7 @@ public class BulleCollante : MonoBehaviour
     private void Start()
     {
         rb = GetComponent<Rigidbody2D>();
-        StartCoroutine(despeawnWaiting());
+        StartCoroutine(despawnWaiting());
         yRotation = playerTransform.eulerAngles.y;
     }
     private void Update() {
@@ -33,7 +33,7 @@ public class BulleCollante : MonoBehaviour
         rb.velocity = move;
     }
 
-    IEnumerator despeawnWaiting()
+    IEnumerator despawnWaiting()
     {
         yield return new WaitForSeconds(counterspawn);
         playerTransform.gameObject.GetComponent<CharacterMovement>().currentbull--;

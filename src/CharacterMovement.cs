@@ -42,7 +42,7 @@ public class CharacterMovement : MonoBehaviour
     {
         if (isVunerability && !isVunerabilityWait)
         {
-            StartCoroutine(vunaribulityWait());
+            StartCoroutine(vulnerabilityWait());
        }
         if (healt == 0) {
             isDead = true;
@@ -100,9 +100,9 @@ public class CharacterMovement : MonoBehaviour
             Camera.main.gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, Camera.main.gameObject.transform.position.z);
         }
 
-        float mouseScrool = Input.GetAxis("Mouse ScrollWheel");
-        Debug.Log("mouseScrool: " + mouseScrool);
-        if (mouseScrool > 0f)
+        float mouseScroll = Input.GetAxis("Mouse ScrollWheel");
+        Debug.Log("mouseScroll: " + mouseScroll);
+        if (mouseScroll > 0f)
         {
             if (indexB < prefabB.Length -1 )
             {
@@ -118,7 +118,7 @@ public class CharacterMovement : MonoBehaviour
                 selectImage[indexB].color = Color.red;
             }
         }
-        if (mouseScrool < 0f)
+        if (mouseScroll < 0f)
         {
             if (indexB > 0)
             {
@@ -172,7 +172,7 @@ public class CharacterMovement : MonoBehaviour
         }
     }
 
-    IEnumerator vunaribulityWait()
+    IEnumerator vulnerabilityWait()
     {
         isVunerabilityWait = true;
         yield return new WaitForSeconds(10);

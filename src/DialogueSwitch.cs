@@ -19,7 +19,7 @@ public class DialogueSwitch : MonoBehaviour
     private bool isInDialogue = false;
     private CharacterMovement CharacterMovement;
     public GameObject HUDPanel;
-    CharacterSysteme tmp;
+    CharacterSysteme currentCharacter;
 
     private void Start()
     {
@@ -45,9 +45,9 @@ public class DialogueSwitch : MonoBehaviour
         isInDialogue = true;
         dialogueUI.SetActive(true);
             Debug.Log("EnterStart");
-        tmp = donnecharacter();
+        currentCharacter = donnecharacter();
         Time.timeScale = 0f;
-        tmp.character.SetActive(true);
+        currentCharacter.character.SetActive(true);
         text.text = textstring[index];
         index += 1;
 
@@ -63,9 +63,9 @@ public class DialogueSwitch : MonoBehaviour
         {
             characterSysteme[1].character.SetActive(false);
             characterSysteme[2].character.SetActive(false);
-            tmp = donnecharacter();
+            currentCharacter = donnecharacter();
             text.text = textstring[index];
-            tmp.character.SetActive(true);
+            currentCharacter.character.SetActive(true);
             index += 1;
 
         }
